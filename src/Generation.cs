@@ -168,11 +168,12 @@ public class Generation : MonoBehaviour {
 			// Shooting for chance of more than one planet but many small planets
 			// instantiate list of game objects generated from placement vector positions
 			for(int i = 0; i < tempListPositions.Count; i++) {
-				// Roughly one position in fifty by distance becomes a space station; stations get
-				// no chunk or ID, so they keep the default zero chunk.
+				// Roughly one position in fifty by distance becomes a space station; it gets its
+				// chunk as a planet does, but no ID.
 				if((int)(Vector3.Distance(tempListPositions[i], -Vector3.one*seed)%50) == 0){
 
 					GameObject tempObj = Instantiate(Resources.Load("spaceStation"), tempListPositions[i], Quaternion.identity) as GameObject;
+					tempObj.GetComponent<Planet>().chunk = populateList[j];
 					Vector3 tempPos = new Vector3(Vector3.Distance(tempListPositions[i], -Vector3.one*seed)%360,Vector3.Distance(tempListPositions[i], -Vector3.right*seed)%360,Vector3.Distance(tempListPositions[i], -Vector3.forward*seed)%360);
 					tempObj.transform.rotation = Quaternion.Euler(tempPos);
 					tempObjs.Add(tempObj);

@@ -329,7 +329,7 @@ public class ShipControl : MonoBehaviour {
 			} 
 			else if (currPlanet.name == "enemyHomeworld(Clone)") 
 			{
-				if(currPlanet.GetComponent<EnemyHomeworldGeneration>().enemies.Count == 0)
+				if(currPlanet.GetComponent<EnemyGeneration>().enemies.Count == 0)
 				{
 					preparingForAscension = true;
 					gameWon = true;
@@ -396,8 +396,7 @@ public class ShipControl : MonoBehaviour {
 			}
 			if(currPlanet.name == "Homeworld")
 			{
-				// Homeworld refuels to startingFuel rather than the upgraded fuelBase.
-				currFuel = upgrades.startingFuel;
+				currFuel = upgrades.fuelBase;
 				currHealth = upgrades.healthBase;
 			}
 			currPlanet = null;
@@ -451,7 +450,7 @@ public class ShipControl : MonoBehaviour {
 										}
 										if(currPlanet.name == "enemyHomeworld(Clone)" ) 
 										{
-											currPlanet.GetComponent<EnemyHomeworldGeneration>().Initialize();
+											currPlanet.GetComponent<EnemyGeneration>().Initialize();
 										}
 									}
 								}
@@ -493,11 +492,11 @@ public class ShipControl : MonoBehaviour {
 			// there.
 			if(currPlanet.name == "enemyHomeworld(Clone)") 
 			{
-				foreach(GameObject enemy in currPlanet.GetComponent<EnemyHomeworldGeneration>().enemies)
+				foreach(GameObject enemy in currPlanet.GetComponent<EnemyGeneration>().enemies)
 				{
 					Destroy(enemy.gameObject);
 				}
-				currPlanet.GetComponent<EnemyHomeworldGeneration>().enemies.Clear();
+				currPlanet.GetComponent<EnemyGeneration>().enemies.Clear();
 			}
 			else
 			{
@@ -536,9 +535,9 @@ public class ShipControl : MonoBehaviour {
 									downgraded = true; 
 								}
 								break;
-				case 1:		if(upgrades.rateOfFireBase > upgrades.startingROF) 
+				case 1:		if(upgrades.rateOfFireBase < upgrades.startingROF) 
 							{
-									upgrades.rateOfFireBase -= upgrades.rateOfFireUpgradeIncrement; 
+									upgrades.rateOfFireBase += upgrades.rateOfFireUpgradeIncrement; 
 									downgraded = true; 
 								}
 								break;
@@ -567,7 +566,6 @@ public class ShipControl : MonoBehaviour {
 	{
 		if(shipState == shipStates.planet && currHealth > 0)
 		{
-			// Reads EnemyGeneration even on the enemy homeworld.
 			GUI.Label(new Rect(Screen.width - 100, 0, 100, 50), "Enemies remaining: " + currPlanet.GetComponent<EnemyGeneration>().enemies.Count);
 		}
 	}

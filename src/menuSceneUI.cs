@@ -48,8 +48,8 @@ public class MenuSceneUI : MonoBehaviour{
 						fadeObj = Instantiate(fadeObj, Vector3.zero, Quaternion.identity) as GameObject;
 						
 						// Each non-digit becomes "6", so "ab1" gives "661". The field caps input
-						// at 15 characters, which can exceed int range and make int.Parse throw;
-						// an empty field also throws.
+						// at 15 characters, past int range, so the number is read as a long and
+						// folded into range; an empty field throws.
 						string newnum = string.Empty;
 						foreach(char c in newSeed)
 						{
@@ -64,8 +64,8 @@ public class MenuSceneUI : MonoBehaviour{
 							}
 						}
 	
-						Debug.Log((int.Parse(newnum)).ToString() + " set to new seed!");
-						PlayerPrefs.SetInt("Seed", int.Parse(newnum));
+						Debug.Log(((int)(long.Parse(newnum) % int.MaxValue)).ToString() + " set to new seed!");
+						PlayerPrefs.SetInt("Seed", (int)(long.Parse(newnum) % int.MaxValue));
 					}
 					if(GUI.Button (new Rect (Screen.width / 2 - 75, Screen.height / 4 + 60, 150, 50), "Credits", menuStyle))
 					{

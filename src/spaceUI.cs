@@ -130,8 +130,8 @@ public class spaceUI : MonoBehaviour{
             {
                 testPoint.position = planets[i].transform.position;
                 testPoint.localPosition = new Vector3(tRp.localPosition.x, testPoint.localPosition.y, tRp.localPosition.z);
-                // Fraction down the right edge from top to bottom; it also feeds the icon's y.
-                float yLerp = (testPoint.localPosition.y - tRp.localPosition.y) / (bLp.localPosition.y - tRp.localPosition.y);
+                // Fraction up the right edge from bottom to top, as on the left edge.
+                float yLerp = (testPoint.localPosition.y - bRp.localPosition.y) / (tRp.localPosition.y - bRp.localPosition.y);
                 planetIcons[i].transform.position = new Vector3(1-planetIcons[i].guiTexture.pixelInset.height/Screen.width, yLerp, 1f);
             }
             else if (leftTest < 0 && topTest < 0 && rightTest > 0 && bottomTest > 0)
