@@ -107,13 +107,7 @@ namespace UnityEngine
 		// Enabled behaviours on active objects: those started, or those still to start.
 		static List<MonoBehaviour> Behaviours(bool started)
 		{
-			List<MonoBehaviour> found = new List<MonoBehaviour>();
-			foreach(GameObject go in SceneObjects())
-				if(go.activeInHierarchy)
-					foreach(Component c in go.components)
-						if(c is MonoBehaviour && ((MonoBehaviour)c).enabled && c.started == started)
-							found.Add((MonoBehaviour)c);
-			return found;
+			return Object.FindObjectsOfType<MonoBehaviour>().FindAll(mb => mb.enabled && mb.started == started);
 		}
 
 		// Awake, once, for each component of the active scene objects from root down.
@@ -160,16 +154,9 @@ namespace UnityEngine
 		// one side has a Rigidbody.
 		static void Physics()
 		{
-			List<Collider> colliders = new List<Collider>();
-			foreach(GameObject go in SceneObjects())
-				if(go.activeInHierarchy)
-					foreach(Component c in go.components)
-					{
-						if(c is Rigidbody)
-							((Rigidbody)c).Step(Time.deltaTime);
-						if(c is Collider && ((Collider)c).enabled)
-							colliders.Add((Collider)c);
-					}
+			foreach(Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+				body.Step(Time.deltaTime);
+			List<Collider> colliders = Object.FindObjectsOfType<Collider>().FindAll(c => c.enabled);
 			Rigidbody[] bodies = colliders.ConvertAll(c => c.attachedRigidbody).ToArray();
 			Vector3[] centres = colliders.ConvertAll(c => c.transform.position).ToArray();
 			float[] radii = colliders.ConvertAll(c => c.worldRadius).ToArray();
