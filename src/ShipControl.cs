@@ -176,6 +176,12 @@ public class ShipControl : MonoBehaviour {
 				}
 				currHealth = upgrades.healthBase;
 				currFuel = upgrades.fuelBase;
+				// A death on a planet leaves its landing values behind; the ship is put back as
+				// Ascend leaves it in space.
+				canLand.enabled = true;
+				landingRValue = 0.0F;
+				rigidbody.drag = 0.2F;
+				camT = 0.0F;
 				respawnTimer = 0.0F;
 				respawning = false;
 			}
@@ -402,6 +408,10 @@ public class ShipControl : MonoBehaviour {
 			currPlanet = null;
 			landingRValue = 0.0F;
 			spaceUIref.invisible = false;
+			// The ascent is shorter than the camera's ease back, so the space pose is set here.
+			camT = 0.0F;
+			camObj.transform.localPosition = camPosSpace;
+			camObj.transform.localRotation = camRotSpace;
 		}
 
 		if(camT > 0) 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Upgrade shop shown while the player ship is in the buying state. Its own camera replaces the
-/// ship camera, and time is paused while docked.
+/// Upgrade shop shown while the player ship is docked at this station, in the buying state. Its own
+/// camera replaces the ship camera, and time is paused while docked.
 /// </summary>
 public class SpaceStation : MonoBehaviour {
 
@@ -30,7 +30,8 @@ public class SpaceStation : MonoBehaviour {
 	
 	void OnGUI()
 	{
-		if(shipRef.shipState == ShipControl.shipStates.buying) 
+		// Only the station docked at has its camera on, so only it draws the shop.
+		if(shipRef.shipState == ShipControl.shipStates.buying && ssCam.enabled) 
 		{
 			if(upgrades.healthBase < upgrades.healthMax)
 			{

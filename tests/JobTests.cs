@@ -172,6 +172,7 @@ public class JobTests
 		Play.Leave(ship);
 		Assert.Equal(125, ship.currFuel);
 		Assert.Equal(100, ship.currHealth);
+		Assert.Equal(10.4F, Vector3.Distance(ship.transform.FindChild("Main Camera").position, ship.transform.position), 1);
 	}
 
 	[Fact]
@@ -198,6 +199,9 @@ public class JobTests
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Vector3.Distance(ship.transform.position, station.transform.FindChild("Exit").position) < 1);
 		Assert.True(ship.transform.FindChild("Main Camera").camera.enabled);
+		station = Play.Dock(ship, 1);
+		Play.Back();
+		Assert.True(Vector3.Distance(ship.transform.position, station.transform.FindChild("Exit").position) < 1);
 	}
 
 	[Fact]
@@ -223,20 +227,29 @@ public class JobTests
 	}
 
 	[Fact]
-	public void DeathDowngradesKeepsAThirdOfTheOreAndRespawns()
+	public void DeathOnAPlanetDowngradesKeepsAThirdOfTheOreAndRespawnsAsInSpace()
 	{
 		ShipControl ship = Play.Start(3);
 		Play.Upgrade(ship, "Health");
 		Assert.Equal(125, Play.Upgrades(ship).healthBase);
-		Play.Enter(ship, Play.Find("planet(Clone)", true), "Atmosphere", 4000);
+		Play.Land(ship, Play.Find("planet(Clone)", true));
+		List<GameObject> enemies = ship.currPlanet.GetComponent<EnemyGeneration>().enemies;
+		ship.currHealth = 10;
+		enemies[0].transform.position = ship.transform.position + ship.transform.forward * 4;
+		Host.Run(0.1F);
 		Assert.Equal(100, Play.Upgrades(ship).healthBase);
 		Assert.Equal(15, ship.currOre, 3);
+		Assert.Empty(enemies);
 		Host.Run(4.8F);
 		Assert.NotEqual(Vector3.zero, ship.transform.position);
 		Host.Run(0.3F);
 		Assert.Equal(Vector3.zero, ship.transform.position);
 		Assert.Equal(100, ship.currHealth);
 		Assert.True(ship.transform.FindChild("Mesh").renderer.enabled);
+		Assert.True(GameObject.Find("canLand").guiTexture.enabled);
+		Assert.Equal(0.2F, ship.rigidbody.drag);
+		Play.Land(ship, GameObject.Find("Homeworld"));
+		Assert.InRange(Vector3.Distance(ship.transform.position, ship.currPlanet.transform.position), 105.9F, 106.1F);
 	}
 
 	[Fact]

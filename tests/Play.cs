@@ -112,10 +112,10 @@ static class Play
 		Assert.Equal(ShipControl.shipStates.space, ship.shipState);
 	}
 
-	// Flies into the first space station and checks that the shop is open.
-	public static SpaceStation Dock(ShipControl ship)
+	// Flies into a space station, the first one found unless told, and checks that the shop is open.
+	public static SpaceStation Dock(ShipControl ship, int which = 0)
 	{
-		GameObject station = GameObject.FindGameObjectWithTag("SpaceStation");
+		GameObject station = GameObject.FindGameObjectsWithTag("SpaceStation")[which];
 		Enter(ship, station, null, 100);
 		Assert.Equal(ShipControl.shipStates.buying, ship.shipState);
 		return station.GetComponent<SpaceStation>();
