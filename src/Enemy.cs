@@ -81,12 +81,13 @@ public class Enemy : MonoBehaviour {
 				directionToTarget.Normalize();
 				
 				target.transform.parent = null;
-				// This is the same Transform as the enemy, so LookAt already rotates the enemy and
-				// the Slerp blends a rotation with itself.
+				// oldPlayer is the enemy's own Transform, so the rotation from before LookAt is kept
+				// for the halfway blend.
+				Quaternion oldRotation = transform.rotation;
 				Transform oldPlayer = transform;
 				oldPlayer.position = transform.position;
 				oldPlayer.LookAt(target.transform.position);
-				transform.rotation = Quaternion.Slerp(transform.rotation, oldPlayer.rotation, 0.5f);
+				transform.rotation = Quaternion.Slerp(oldRotation, oldPlayer.rotation, 0.5f);
 				
 				Destroy(target.gameObject);
 			}
@@ -126,12 +127,11 @@ public class Enemy : MonoBehaviour {
 			if(collision.transform.tag == "Player" && shipref.currHealth > 0)
 			{
 				GameObject obj = Resources.Load("Explosions/SuiciderDeath") as GameObject;
+				obj = Instantiate(obj, transform.position, Quaternion.identity) as GameObject;
 				obj.transform.localScale = Vector3.one*8;
-				Instantiate(obj, transform.position, Quaternion.identity);
 				obj.GetComponent<AudioSource>().Play();
-				// Removes itself from the ship's current planet list, which assumes this enemy
-				// belongs to that planet.
-				shipref.currPlanet.GetComponent<EnemyGeneration>().enemies.Remove(this.gameObject);
+				// Removes itself from its own planet's list.
+				planet.GetComponent<EnemyGeneration>().enemies.Remove(this.gameObject);
 				Destroy(this.gameObject);
 				shipref.takeDamage(20);
 			}

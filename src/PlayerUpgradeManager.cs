@@ -101,9 +101,9 @@ public class PlayerUpgradeManager : MonoBehaviour {
 	
 	void checkForMax()
 	{
-		// Exact float equality: only fires when increments land exactly on each max. When all four
-		// do, the enemy homeworld is generated.
-		if(healthBase == healthMax && rateOfFireBase == rateOfFireMax && damageBase == damageMax && fuelBase == fuelMax)
+		// Each stat counts as maxed once it reaches or passes its max, as the shop shows it. When all
+		// four are, the enemy homeworld is generated.
+		if(healthBase >= healthMax && rateOfFireBase <= rateOfFireMax && damageBase >= damageMax && fuelBase >= fuelMax)
 		{
 			this.gameObject.GetComponent<Generation>().generateEnemyHomeworld();
 		}

@@ -63,7 +63,7 @@ public class Projectile : MonoBehaviour {
 				// This scales the loaded prefab asset itself, so the change applies to later
 				// instantiations too.
 				tempboom.transform.localScale = Vector3.one * 4;
-				Instantiate(tempboom, collision.transform.position + collision.transform.up*10, Quaternion.identity);
+				tempboom = Instantiate(tempboom, collision.transform.position + collision.transform.up*10, Quaternion.identity) as GameObject;
 				tempboom.GetComponent<AudioSource>().Play();
 			}
 
@@ -75,7 +75,7 @@ public class Projectile : MonoBehaviour {
 	// on de-spawn this is called to play explosion and destroy missile
 	void Boom() {
 		GameObject tempboom = Resources.Load("Explosions/Rocket") as GameObject;
-		Instantiate(tempboom, transform.position, Quaternion.identity);
+		tempboom = Instantiate(tempboom, transform.position, Quaternion.identity) as GameObject;
 		tempboom.GetComponent<AudioSource>().Play();
 		Destroy(this.gameObject);
 	}

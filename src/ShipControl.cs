@@ -128,7 +128,8 @@ public class ShipControl : MonoBehaviour {
 									canLand.texture = cannotLandT;
 								break;
 		case shipStates.descend:	radar.enabled = false;
-								Descend();
+								if(currHealth > 0)
+									Descend();
 								canLand.enabled = false;
 								break;
 		case shipStates.planet:	radar.enabled = true;
@@ -176,12 +177,14 @@ public class ShipControl : MonoBehaviour {
 				}
 				currHealth = upgrades.healthBase;
 				currFuel = upgrades.fuelBase;
-				// A death on a planet leaves its landing values behind; the ship is put back as
-				// Ascend leaves it in space.
+				// A death during a descent or on a planet leaves its landing values behind; the ship
+				// is put back as it was before the descent.
 				canLand.enabled = true;
 				landingRValue = 0.0F;
 				rigidbody.drag = 0.2F;
 				camT = 0.0F;
+				descendT = 0.0F;
+				descendInit = false;
 				respawnTimer = 0.0F;
 				respawning = false;
 			}
@@ -496,7 +499,7 @@ public class ShipControl : MonoBehaviour {
 
 	private void Die()
 	{ // Destroy() all the enemies!
-		if(shipState == shipStates.planet)
+		if(shipState == shipStates.planet || shipState == shipStates.descend)
 		{
 			// Enemies left on the planet are removed so a later landing does not find them still
 			// there.
@@ -522,10 +525,10 @@ public class ShipControl : MonoBehaviour {
 
 
 
-		// Die needs at least one stat above its starting value; otherwise the random loop below
-		// would never end.
-		if(upgrades.healthBase == upgrades.startingHealth && upgrades.rateOfFireBase == upgrades.startingROF && 
-		   upgrades.damageBase == upgrades.startingDamage && upgrades.fuelBase == upgrades.startingFuel)
+		// Die needs at least one stat better than its starting value, as the cases below test it;
+		// otherwise the random loop below would never end.
+		if(upgrades.healthBase <= upgrades.startingHealth && upgrades.rateOfFireBase >= upgrades.startingROF && 
+		   upgrades.damageBase <= upgrades.startingDamage && upgrades.fuelBase <= upgrades.startingFuel)
 		{
 			Debug.Log("No upgrades can be downgraded!");
 		}

@@ -23,15 +23,15 @@ public class Intro : MonoBehaviour {
 	void Update () {
 		if(fadeTimer > 8)
 		{
-			// Between 8 and 10 s both alpha values go from 1 to 0. Color takes 0..1 channels, so
-			// 128 is outside that range.
-			story.guiTexture.color = new Color(128, 128, 128, (10-fadeTimer)/2);
+			// Between 8 and 10 s both alpha values go from 1 to 0. A GUITexture shows 0.5 gray as
+			// the texture's own colours.
+			story.guiTexture.color = new Color(0.5F, 0.5F, 0.5F, (10-fadeTimer)/2);
 			fade.guiTexture.color = new Color(0, 0, 0, (10-fadeTimer)/2);
 		}
 		else
 		{
 			// Story alpha reaches 1 after 4 s and holds until 8 s.
-			story.guiTexture.color = new Color(128, 128, 128, fadeTimer/4);
+			story.guiTexture.color = new Color(0.5F, 0.5F, 0.5F, fadeTimer/4);
 		}
 		
 		if(fadeTimer > 10)

@@ -49,8 +49,8 @@ public class MenuSceneUI : MonoBehaviour{
 						
 						// Each non-digit becomes "6", so "ab1" gives "661". The field caps input
 						// at 15 characters, past int range, so the number is read as a long and
-						// folded into range; an empty field throws.
-						string newnum = string.Empty;
+						// folded into range; an empty field reads as 0, the default seed.
+						string newnum = "0";
 						foreach(char c in newSeed)
 						{
 							int newint = 0;

@@ -100,6 +100,21 @@ public class spaceUI : MonoBehaviour{
             topTest = Vector3.Dot(Vector3.Cross(topLeft.forward, topRight.forward), planets[i].transform.position - cam.transform.position);
             rightTest = Vector3.Dot(Vector3.Cross(topRight.forward, botRight.forward), planets[i].transform.position - cam.transform.position);
             bottomTest = Vector3.Dot(Vector3.Cross(botRight.forward, botLeft.forward), planets[i].transform.position - cam.transform.position);
+            // Behind the camera both tests of a pair can be positive; the larger one names the side.
+            if (leftTest > 0 && rightTest > 0)
+            {
+                if (leftTest > rightTest)
+                    rightTest = -1;
+                else
+                    leftTest = -1;
+            }
+            if (topTest > 0 && bottomTest > 0)
+            {
+                if (topTest > bottomTest)
+                    bottomTest = -1;
+                else
+                    topTest = -1;
+            }
 		
             if (leftTest < 0 && topTest < 0 && rightTest < 0 && bottomTest < 0)
             {

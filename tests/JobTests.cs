@@ -56,6 +56,7 @@ public class JobTests
 		Assert.Null(GameObject.FindGameObjectWithTag("Player"));
 		Assert.True(GameObject.Find("Intro").transform.FindChild("Camera").camera.enabled);
 		Assert.InRange(GameObject.Find("Story").guiTexture.color.a, 0, 0.1F);
+		Assert.Equal(0.5F, GameObject.Find("Story").guiTexture.color.r);
 		Host.Run(0.3F);
 		Assert.Null(GameObject.Find("Intro"));
 		Assert.NotNull(GameObject.FindGameObjectWithTag("Player"));
@@ -210,6 +211,8 @@ public class JobTests
 		ShipControl ship = Play.Start(3);
 		Play.Dock(ship);
 		ship.currOre = 1400;
+		// The fourth health step goes past the max of 200.
+		Play.Upgrades(ship).healthUpgradeIncrement = 30;
 		foreach(string upgrade in new[] { "Health", "Rate of Fire", "Damage", "Fuel" })
 		{
 			Assert.Null(GameObject.Find("enemyHomeworld(Clone)"));

@@ -26,6 +26,7 @@ public class RuleTests
 	public void SeedTextBecomesAnIntSeed()
 	{
 		Assert.Equal(616, SeedFrom("a1b"));
+		Assert.Equal(0, SeedFrom(""));
 		Assert.Equal(6666666666 % int.MaxValue, SeedFrom(null));
 		Assert.Equal(999999999999999 % int.MaxValue, SeedFrom("9999999999999999"));
 	}
@@ -44,16 +45,43 @@ public class RuleTests
 		Assert.Equal(50, ship.currOre);
 	}
 
+	// 0.7 - 0.09 + 0.09 rounds to just above 0.7, which no downgrade can lower.
 	[Fact]
-	public async Task DeathGivesBackOneRateOfFireStep()
+	public async Task DeathGivesBackOneRateOfFireStepAndThenFindsNoneToDowngrade()
 	{
 		ShipControl ship = Play.Start(3);
 		GameObject planet = Play.Find("planet(Clone)", true);
+		PlayerUpgradeManager upgrades = Play.Upgrades(ship);
+		upgrades.rateOfFireBase = upgrades.startingROF = 0.7F;
+		upgrades.rateOfFireUpgradeIncrement = 0.09F;
 		Play.Upgrade(ship, "Rate of Fire");
-		Assert.Equal(0.4375F, Play.Upgrades(ship).rateOfFireBase);
-		Task death = Task.Run(() => Play.Enter(ship, planet, "Atmosphere", 4000));
-		Assert.Same(death, await Task.WhenAny(death, Task.Delay(5000)));
-		Assert.Equal(0.5F, Play.Upgrades(ship).rateOfFireBase);
+		Assert.Equal(0.61F, upgrades.rateOfFireBase);
+		for(int death = 0; death < 2; death++)
+		{
+			Task dying = Task.Run(() => { Play.Enter(ship, planet, "Atmosphere", 4000); Host.Run(5.1F); });
+			Assert.Same(dying, await Task.WhenAny(dying, Task.Delay(5000)));
+			Assert.Equal(0.7F, upgrades.rateOfFireBase, 5);
+		}
+	}
+
+	[Fact]
+	public void DeathDuringADescentRespawnsAndTheNextDescentStartsAfresh()
+	{
+		ShipControl ship = Play.Start(3);
+		GameObject planet = Play.Find("planet(Clone)", true);
+		Play.Enter(ship, planet, "Atmosphere", 100);
+		Host.Run(0.5F);
+		List<GameObject> enemies = planet.GetComponent<EnemyGeneration>().enemies;
+		ship.currHealth = 10;
+		enemies[0].transform.position = ship.transform.position;
+		Host.Run(0.1F);
+		Assert.Equal(ShipControl.shipStates.descend, ship.shipState);
+		Assert.Empty(enemies);
+		Host.Run(5);
+		Assert.Equal(ShipControl.shipStates.space, ship.shipState);
+		Assert.Equal(Vector3.zero, ship.transform.position);
+		Play.Land(ship, GameObject.Find("Homeworld"));
+		Assert.False(GameObject.Find("homeworld(Clone)").guiTexture.enabled);
 	}
 
 	static Vector3 Chunk(GameObject go) { return go.GetComponent<Planet>().chunk; }
@@ -76,7 +104,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void IconOutsideTheSideEdgesKeepsItsHeight()
+	public void IconOutsideTheSideEdgesKeepsItsHeightAndBehindTakesItsSide()
 	{
 		ShipControl ship = Play.Start(3);
 		Transform icon = GameObject.Find("homeworld(Clone)").transform;
@@ -89,5 +117,9 @@ public class RuleTests
 		Host.Frame();
 		Assert.True(icon.position.x > 0.9F);
 		Assert.Equal(left, icon.position.y, 2);
+		ship.transform.rotation = Quaternion.Euler(0, 150, 0);
+		Host.Run(0.5F);
+		Assert.True(icon.position.x < 0.1F);
+		Assert.Equal(2, icon.position.z);
 	}
 }
