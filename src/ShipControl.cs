@@ -222,15 +222,15 @@ public class ShipControl : MonoBehaviour {
 
 	private void Descend() 
 	{
-		float time;
+		float fov;
 		if(camRef.fieldOfView > 60)
 		{
-			time = camRef.fieldOfView;
-			time -= Time.deltaTime * 40.0F;
+			fov = camRef.fieldOfView;
+			fov -= Time.deltaTime * 40.0F;
 			// The upper bound is the value itself, so this only keeps the field of view from
 			// dropping below 60.
-			time = Mathf.Clamp(time, 60.0F, time);
-			camRef.fieldOfView = time;
+			fov = Mathf.Clamp(fov, 60.0F, fov);
+			camRef.fieldOfView = fov;
 		}
 
 		if(!descendInit)
@@ -240,12 +240,11 @@ public class ShipControl : MonoBehaviour {
 			// The target rotation puts the ship's up along the planet's radius and its forward
 			// tangent to it. If the ship sits straight above or below the planet on world Y, the
 			// cross product is zero and the rotation has no valid direction.
-			Vector3 smthsmth = transform.position - currPlanet.transform.position;
-			Vector3 smth1 = smthsmth;
-			smth1.Normalize();
-			Vector3 smth2 = Vector3.Cross(smth1, Vector3.up);
-			smth2.Normalize();
-			descendTurn = Quaternion.LookRotation(-smth2, smth1);
+			Vector3 upDir = transform.position - currPlanet.transform.position;
+			upDir.Normalize();
+			Vector3 sideDir = Vector3.Cross(upDir, Vector3.up);
+			sideDir.Normalize();
+			descendTurn = Quaternion.LookRotation(-sideDir, upDir);
 			descendInit = true;
 			spaceUIref.invisible = true;
 		}
@@ -318,8 +317,8 @@ public class ShipControl : MonoBehaviour {
 		transform.position += currentVelocity * planetSpeed * Time.deltaTime;
 		
 		Vector3 upDir = transform.position - currPlanet.transform.position;
-		// Realigns up with the planet's radius after each move, then line 287 pins the ship back
-		// to landingRValue so it stays on the sphere.
+		// Realigns up with the planet's radius after each move, then the next statement pins the
+		// ship back to landingRValue so it stays on the sphere.
 		Quaternion alignToSurface = Quaternion.LookRotation(Vector3.Cross(transform.right, upDir), upDir);
 		transform.rotation = alignToSurface;
 
@@ -397,9 +396,7 @@ public class ShipControl : MonoBehaviour {
 			}
 			if(!contains && (currPlanet.name != "Homeworld" && currPlanet.name != "enemyHomeworld(Clone)"))
 			{
-				Vector3 currPPos = currPlanet.transform.position;
-				Vector3 smthsmth = new Vector3(currPPos.x, currPlanet.transform.position.y, currPlanet.transform.position.z);
-				genRef.visitedPlanets.Add(smthsmth);
+				genRef.visitedPlanets.Add(currPlanet.transform.position);
 				currPlanet.GetComponent<Planet>().reinitialize();
 				spaceUIref.updatePlanetList(genRef.PlanetList);
 			}
@@ -603,10 +600,10 @@ public class ShipControl : MonoBehaviour {
 	
 	private Vector3 sphericalToCartesian(Vector3 spherical)
 	{
-		float bsmth = spherical.x * Mathf.Cos(spherical.z);
-		float x = bsmth * Mathf.Cos(spherical.y);
+		float rcosphi = spherical.x * Mathf.Cos(spherical.z);
+		float x = rcosphi * Mathf.Cos(spherical.y);
 		float y = spherical.x * Mathf.Sin(spherical.z);
-		float z = bsmth * Mathf.Sin(spherical.y);
+		float z = rcosphi * Mathf.Sin(spherical.y);
 		return new Vector3(x, y, z) + currPlanet.transform.position;
 	}
 
