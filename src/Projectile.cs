@@ -37,11 +37,11 @@ public class Projectile : MonoBehaviour {
 	private void Locomotion(){
 		// this follows the same ship planet methods for locomotion with some differences to work better with projectiles
 		transform.position += transform.forward*Time.deltaTime*projectileSpeed;
-		Vector3 la = transform.position - shipRef.currPlanet.transform.position;
+		Vector3 upDir = transform.position - shipRef.currPlanet.transform.position;
 		// Pointing up along the planet's radius keeps the projectile travelling tangent to the
 		// surface.
-		Quaternion rr = Quaternion.LookRotation(Vector3.Cross(transform.right, la), la);
-		transform.rotation = rr;
+		Quaternion alignToSurface = Quaternion.LookRotation(Vector3.Cross(transform.right, upDir), upDir);
+		transform.rotation = alignToSurface;
 		// Replacing the radius with LandingRValue while keeping both angles snaps the projectile
 		// back onto the landing sphere each frame.
 		transform.position = sphericalToCartesian(new Vector3(shipRef.LandingRValue, cartesianToSpherical(transform.position).y, cartesianToSpherical(transform.position).z));
@@ -83,19 +83,19 @@ public class Projectile : MonoBehaviour {
 	// used to convert a local cartesian vector to spherical coordinates
 	private Vector3 cartesianToSpherical(Vector3 cart) {
 		//store temp direction vector
-		Vector3 la = transform.position - shipRef.currPlanet.transform.position;
-		// Avoids a division by zero in la.z/la.x below.
-		if (la.x == 0)
-			la = new Vector3(float.Epsilon, la.y, la.z); // guarantees non-zero value
+		Vector3 relPos = transform.position - shipRef.currPlanet.transform.position;
+		// Avoids a division by zero in relPos.z/relPos.x below.
+		if (relPos.x == 0)
+			relPos = new Vector3(float.Epsilon, relPos.y, relPos.z); // guarantees non-zero value
 		//make spherical.x = the radius by calulcating pythagorean theory
-		float r = Mathf.Sqrt(la.x*la.x + la.y*la.y + la.z*la.z); 
+		float r = Mathf.Sqrt(relPos.x*relPos.x + relPos.y*relPos.y + relPos.z*relPos.z); 
 		//theta is the vertical angle from the axis
-		float theta = Mathf.Atan((la.z/la.x));
+		float theta = Mathf.Atan((relPos.z/relPos.x));
 		//if X is < 0, the point is on the opposite side of the axis so rotation is shifted by pi
-		if(la.x < 0)
+		if(relPos.x < 0)
 			theta += Mathf.PI;
 		//phi is the altitude angle
-		float phi = Mathf.Asin(la.y/r);
+		float phi = Mathf.Asin(relPos.y/r);
 		//return new spherical coordinate Vector3
 		return new Vector3(r, theta, phi);
 	}

@@ -198,13 +198,13 @@ public class spaceUI : MonoBehaviour{
     public void updatePlanetList(List<GameObject> chunkPlanets)
     {
         planets.Clear();
-        foreach (GameObject i in planetIcons)
-            Destroy(i.gameObject);
+        foreach (GameObject icon in planetIcons)
+            Destroy(icon.gameObject);
         planetIcons.Clear();
 		
-        foreach (GameObject i in chunkPlanets)
+        foreach (GameObject planet in chunkPlanets)
         {
-            planets.Add(i);
+            planets.Add(planet);
         }
         if (GameObject.Find("Homeworld") != null)
         {
@@ -215,7 +215,7 @@ public class spaceUI : MonoBehaviour{
             planets.Add(GameObject.Find("enemyHomeworld(Clone)"));
         }
 		
-        foreach (GameObject i in planets)
-            planetIcons.Add(Instantiate(i.GetComponent<Planet>().planetIcon, Vector3.forward, Quaternion.identity) as GameObject);
+        foreach (GameObject planet in planets)
+            planetIcons.Add(Instantiate(planet.GetComponent<Planet>().planetIcon, Vector3.forward, Quaternion.identity) as GameObject);
     }
 }
