@@ -81,13 +81,10 @@ public class Enemy : MonoBehaviour {
 				directionToTarget.Normalize();
 				
 				target.transform.parent = null;
-				// oldPlayer is the enemy's own Transform, so the rotation from before LookAt is kept
-				// for the halfway blend.
+				// The rotation from before LookAt is kept for the halfway blend.
 				Quaternion oldRotation = transform.rotation;
-				Transform oldPlayer = transform;
-				oldPlayer.position = transform.position;
-				oldPlayer.LookAt(target.transform.position);
-				transform.rotation = Quaternion.Slerp(oldRotation, oldPlayer.rotation, 0.5f);
+				transform.LookAt(target.transform.position);
+				transform.rotation = Quaternion.Slerp(oldRotation, transform.rotation, 0.5f);
 				
 				Destroy(target.gameObject);
 			}
