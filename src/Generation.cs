@@ -94,8 +94,8 @@ public class Generation : MonoBehaviour {
 		bool popCheck = true;
 		foreach(Vector3 chunk in inRange) {
 			popCheck = true;
-			foreach(Vector3 currChunk in chunkList) {
-				if(chunk == currChunk) {
+			foreach(Vector3 activeChunk in chunkList) {
+				if(chunk == activeChunk) {
 					popCheck = false;
 				}
 			}
@@ -174,8 +174,8 @@ public class Generation : MonoBehaviour {
 
 					GameObject tempObj = Instantiate(Resources.Load("spaceStation"), tempListPositions[i], Quaternion.identity) as GameObject;
 					tempObj.GetComponent<Planet>().chunk = populateList[j];
-					Vector3 tempPos = new Vector3(Vector3.Distance(tempListPositions[i], -Vector3.one*seed)%360,Vector3.Distance(tempListPositions[i], -Vector3.right*seed)%360,Vector3.Distance(tempListPositions[i], -Vector3.forward*seed)%360);
-					tempObj.transform.rotation = Quaternion.Euler(tempPos);
+					Vector3 tempRot = new Vector3(Vector3.Distance(tempListPositions[i], -Vector3.one*seed)%360,Vector3.Distance(tempListPositions[i], -Vector3.right*seed)%360,Vector3.Distance(tempListPositions[i], -Vector3.forward*seed)%360);
+					tempObj.transform.rotation = Quaternion.Euler(tempRot);
 					tempObjs.Add(tempObj);
 				}
 				else {
@@ -191,8 +191,8 @@ public class Generation : MonoBehaviour {
 					tempObj.GetComponent<Planet>().chunk = populateList[j];
 					tempObj.GetComponent<Planet>().ID = i;
 					// Give planets a uniform rotation to prevent random clutter in chunks.
-					Vector3 tempPos = new Vector3(Vector3.Distance(tempListPositions[i], -Vector3.one*seed)%360,Vector3.Distance(tempListPositions[i], -Vector3.right*seed)%360,Vector3.Distance(tempListPositions[i], -Vector3.forward*seed)%360);
-					tempObj.transform.rotation = Quaternion.Euler(tempPos);
+					Vector3 tempRot = new Vector3(Vector3.Distance(tempListPositions[i], -Vector3.one*seed)%360,Vector3.Distance(tempListPositions[i], -Vector3.right*seed)%360,Vector3.Distance(tempListPositions[i], -Vector3.forward*seed)%360);
+					tempObj.transform.rotation = Quaternion.Euler(tempRot);
 					
 					// Distance-Dependent planet sizes
 					// This generates "furthest away caller" and then uses that distance to scale the planet size between 2 ranges.
@@ -266,7 +266,7 @@ public class Generation : MonoBehaviour {
 		Vector3 newLocation = new Vector3(baseEnemyHomeworldChunkDistance + (seed*99%10) * chunkWidth*((seed%2 != 0)?-1:1), 
 		                                  baseEnemyHomeworldChunkDistance + (seed*66%10) * chunkWidth*((seed%2 != 0)?-1:1), 
 		                                  baseEnemyHomeworldChunkDistance + (seed*77%10) * chunkWidth*((seed%2 != 0)?-1:1));
-		Quaternion tempPos = Quaternion.Euler(new Vector3((seed*123)%360,(seed*456)%360,(seed*789)%360));
-		Instantiate(Resources.Load("enemyHomeworld"), newLocation, tempPos);
+		Quaternion tempRot = Quaternion.Euler(new Vector3((seed*123)%360,(seed*456)%360,(seed*789)%360));
+		Instantiate(Resources.Load("enemyHomeworld"), newLocation, tempRot);
 	}
 }

@@ -30,11 +30,11 @@ public class Planet : MonoBehaviour {
 		else {
 			isPlanet = true;
 			bool isConquered = false;
-			foreach (Vector3 visited in GameObject.FindGameObjectWithTag("Player").GetComponent<Generation>().visitedPlanets) {
+			foreach (Vector3 visitedPos in GameObject.FindGameObjectWithTag("Player").GetComponent<Generation>().visitedPlanets) {
 				// Exact Vector3 equality (approximate within Unity's tolerance) against recorded
 				// positions, so a planet that has moved since being visited no longer counts as
 				// conquered.
-				if(visited == this.transform.position) {
+				if(visitedPos == this.transform.position) {
 					isConquered = true;
 				}
 			}
@@ -51,8 +51,8 @@ public class Planet : MonoBehaviour {
 		// checks if planet is planet
 		if(isPlanet) {
 			bool isConquered = false;
-			foreach (Vector3 visited in GameObject.FindGameObjectWithTag("Player").GetComponent<Generation>().visitedPlanets) {
-				if(visited == this.transform.position) {
+			foreach (Vector3 visitedPos in GameObject.FindGameObjectWithTag("Player").GetComponent<Generation>().visitedPlanets) {
+				if(visitedPos == this.transform.position) {
 					isConquered = true;
 				}
 			}
