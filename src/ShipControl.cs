@@ -500,22 +500,11 @@ public class ShipControl : MonoBehaviour {
 		{
 			// Enemies left on the planet are removed so a later landing does not find them still
 			// there.
-			if(currPlanet.name == "enemyHomeworld(Clone)") 
+			foreach(GameObject enemy in currPlanet.GetComponent<EnemyGeneration>().enemies)
 			{
-				foreach(GameObject enemy in currPlanet.GetComponent<EnemyGeneration>().enemies)
-				{
-					Destroy(enemy.gameObject);
-				}
-				currPlanet.GetComponent<EnemyGeneration>().enemies.Clear();
+				Destroy(enemy.gameObject);
 			}
-			else
-			{
-				foreach(GameObject enemy in currPlanet.GetComponent<EnemyGeneration>().enemies)
-				{
-					Destroy(enemy.gameObject);
-				}
-				currPlanet.GetComponent<EnemyGeneration>().enemies.Clear();
-			}
+			currPlanet.GetComponent<EnemyGeneration>().enemies.Clear();
 		}
 		
 		currPlanet = null;
